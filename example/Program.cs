@@ -28,6 +28,7 @@ public static class Program
         center_test center = new GameObject("control_center").AddComponent<center_test>();
         center.prefab = prefab;
         center.birth = new GameObject("birth");
+        center.birth.transform.position = new Vector3(1, 0, 0);
         center.track_line = track_line;
         center.prefabs = new List<GameObject>();
         return center;
