@@ -214,8 +214,9 @@ namespace UnityEngine
                         far = Math.Abs(o) > h ? -1 : far;
                         continue;
                     }
-                    near = Math.Max(near, Math.Min((-h - o) / d, (h - o) / d));
-                    far = Math.Min(far, Math.Max((-h - o) / d, (h - o) / d));
+                    float t1 = (-h - o) / d, t2 = (h - o) / d;
+                    near = Math.Max(near, Math.Min(t1, t2));
+                    far = Math.Min(far, Math.Max(t1, t2));
                 }
                 if (!inside && near <= far && near <= maxDistance)
                 {
