@@ -138,7 +138,14 @@ namespace UnityEngine
         public Vector3 position;
         public Quaternion rotation;
         // Turn 0 faces +z, 90 faces +x.
-        public Vector3 forward => new Vector3(Mathf.Sin(rotation.angle * (float)Math.PI / 180), 0, Mathf.Cos(rotation.angle * (float)Math.PI / 180));
+        public Vector3 forward
+        {
+            get
+            {
+                float turn = rotation.angle * (float)Math.PI / 180;
+                return new Vector3(Mathf.Sin(turn), 0, Mathf.Cos(turn));
+            }
+        }
 
         // Every Rotate in src/ turns only about y.
         public void Rotate(float x, float y, float z)
