@@ -51,9 +51,8 @@ public class Race_Car_center : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        // A wall hit stops the car; with stopgame already true from the timer, this could still
-        // add to sum a second time.
-        if (other.tag == "track")
+        // A wall hit stops the car; a car already stopped adds nothing more to sum.
+        if (other.tag == "track" && stopgame == false)
         {
             stopgame = true;
             GameObject.Find("control_center").GetComponent<center_test>().sum++;

@@ -86,8 +86,7 @@ public class center_test : MonoBehaviour
         for (int i = 0; i < number; i++)
         {
             GameObject temp = Instantiate(prefab, birth.transform.position, birth.transform.rotation);
-            // Only the roughly 8% of genes picked for mutation take the winner's values plus
-            // noise; every other gene keeps the fresh random value from initial.
+            // Every gene takes the winner's value; the roughly 8% picked for mutation add noise.
             temp.GetComponent<NeuralNetwork>().initial();
             temp.GetComponent<nearest>().track_line = track_line;
             prefabs.Add(temp);
@@ -103,6 +102,7 @@ public class center_test : MonoBehaviour
                 {
                     // mutation발생 확률
 
+                    prefabs[i].GetComponent<NeuralNetwork>().Neural_list[j][k].bias = tem[j][k].bias;
                     if (Random.Range(0f, 100f) < 8f)
                     {
                         // Mutation adds noise in [-0.4, 0.4) to the winner's bias.
@@ -114,6 +114,7 @@ public class center_test : MonoBehaviour
 
                     for (int l = 0; l < tem[j][k].weight.Length; l++)
                     {
+                        prefabs[i].GetComponent<NeuralNetwork>().Neural_list[j][k].weight[l] = tem[j][k].weight[l];
                         if (UnityEngine.Random.Range(0f, 100f) < 8f)
                         {
                             prefabs[i].GetComponent<NeuralNetwork>().Neural_list[j][k].weight[l] = tem[j][k].weight[l] + Random.Range(-0.4f, 0.4f);

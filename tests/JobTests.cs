@@ -63,15 +63,15 @@ public class JobTests
     public void Car_stops_once_on_entering_a_wall_or_after_15_seconds()
     {
         center_test center = Driving();
-        Race_Car_center walled = Car(center, 0), timed = Car(center, 1);
-        walled.transform.position = new Vector3(0, 0, 101);
-        timed.startTime = DateTime.UtcNow.AddSeconds(-15.5);
+        Race_Car_center walled = Car(center, 0), timed = Car(center, 1), both = Car(center, 2);
+        walled.transform.position = both.transform.position = new Vector3(0, 0, 101);
+        timed.startTime = both.startTime = DateTime.UtcNow.AddSeconds(-15.5);
         Engine.Frame();
         Assert.True(walled.stopgame && timed.stopgame);
-        Assert.Equal(2, center.sum);
+        Assert.Equal(3, center.sum);
         Vector3[] stopped = { walled.transform.position, timed.transform.position };
         Engine.Frame();
-        Assert.Equal(2, center.sum);
+        Assert.Equal(3, center.sum);
         Assert.Equal(stopped, new[] { walled.transform.position, timed.transform.position });
     }
 
@@ -131,7 +131,7 @@ public class JobTests
         Assert.Empty(Engine.scene.Intersect(cars));
         Assert.Empty(center.prefabs.Intersect(cars));
         List<float> genes = center.prefabs.SelectMany(Neurons).SelectMany(n => n.weight.Append(n.bias)).ToList();
-        Assert.All(genes, g => Assert.True(g >= -0.5f && g < 0.5f || g >= 9.6f && g < 10.4f, g.ToString()));
-        Assert.Contains(genes, g => g > 9);
+        Assert.All(genes, g => Assert.True(g >= 9.6f && g < 10.4f, g.ToString()));
+        Assert.Contains(genes, g => g != 10);
     }
 }
