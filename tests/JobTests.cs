@@ -9,7 +9,7 @@ using Xunit;
 
 public class JobTests
 {
-    static float S(double v) => (float)(1 / (1 + Math.Exp(-v)) - 0.5);
+    static float ShiftedSigmoid(double v) => (float)(1 / (1 + Math.Exp(-v)) - 0.5);
 
     [Fact]
     public void Forward_gives_the_shifted_sigmoid_of_weights_and_biases()
@@ -29,9 +29,9 @@ public class JobTests
 
         float[] output = network.forward(new float[] { 2, 9, 9, 9, 1 });
 
-        float h0 = S(0.2 - 0.2 + 0.3), h1 = S(0.4 - 0.2 + 0.3), h2 = S(0.6 - 0.2 + 0.3);
-        Assert.Equal(S(h0), output[0], 5);
-        Assert.Equal(S(h1 - h2 + 0.5), output[1], 5);
+        float h0 = ShiftedSigmoid(0.2 - 0.2 + 0.3), h1 = ShiftedSigmoid(0.4 - 0.2 + 0.3), h2 = ShiftedSigmoid(0.6 - 0.2 + 0.3);
+        Assert.Equal(ShiftedSigmoid(h0), output[0], 5);
+        Assert.Equal(ShiftedSigmoid(h1 - h2 + 0.5), output[1], 5);
     }
 
     // The scene after two frames: the cars are spawned, started and have driven once.
